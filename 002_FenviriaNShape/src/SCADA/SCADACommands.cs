@@ -1,0 +1,9 @@
+namespace Fenviria.NShape.SCADA
+{
+    /// <summary>
+    /// Has no members, so instances hold no state or behavior.
+    /// </summary>
+    public class SCADACommands
+    {
+    }
+}
