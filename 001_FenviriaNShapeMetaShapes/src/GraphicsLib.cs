@@ -92,13 +92,11 @@ namespace Fenviria.NShape.MetaShapes
                 //Create a temporary image and get a reference to a 'Graphics' object.
                 Bitmap tmpbmp = new Bitmap(10, 10, PixelFormat.Format32bppArgb);
                 Graphics tmpg = Graphics.FromImage(tmpbmp);
-                // The inner result is ignored, so this overload returns true even when the inner
-                // save reported false.
-                SaveEmfBitmap(strFileName, tmpg, DrawGraph);
+                bool bResult = SaveEmfBitmap(strFileName, tmpg, DrawGraph);
                 tmpg.ReleaseHdc();
                 tmpg.Dispose();
                 tmpbmp.Dispose();
-                return true;
+                return bResult;
             }
             catch(Exception e)
             {

@@ -595,9 +595,6 @@ namespace Fenviria.NShape.MetaShapes
 		/// <returns></returns>
 		public static String Get(String s)
 		{
-			// Forces Chinese output on every call, overriding what the static constructor set from
-			// the UI culture.
-			IsChinese = true;
 			foreach (XPair resPair in xlist)
 			{
 				if (String.Compare(resPair.English, s,true) == 0)
