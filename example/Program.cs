@@ -71,7 +71,7 @@ namespace Fenviria.NShape.Example
                 {
                     string emf = Path.Combine(folder, "BoxLevel.emf");
                     GraphicsLib.SaveEmf(emf, box.Draw);
-                    Console.WriteLine("wrote {0}, {1} bytes (libgdiplus records no metafile content)", emf, new FileInfo(emf).Length);
+                    Console.WriteLine("wrote {0}, {1} bytes", emf, new FileInfo(emf).Length);
                 }
             }
             return 0;
