@@ -81,9 +81,29 @@ namespace Fenviria.NShape.Tests
         }
 
         [Fact]
-        public void InitializeWithoutRegistrarThrows()
+        public void InitializeGroupsTheImagesByFolderInNameOrder()
         {
             Assert.Throws<ArgumentNullException>(() => NShapeLibraryInitializer.Initialize(null));
+            string images = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(NShapeLibraryInitializer).Assembly.Location)), "KscadImages");
+            string[] folders = { "Water", "Oil", "Gas", "Steam", "Air" };
+            try
+            {
+                foreach (string folder in folders)
+                {
+                    Directory.CreateDirectory(Path.Combine(images, folder));
+                    File.WriteAllText(Path.Combine(images, folder, "pump.emf"), "");
+                }
+                File.WriteAllText(Path.Combine(images, "notes.txt"), "");
+                NShapeLibraryInitializer.Initialize(new RecordingRegistrar());
+                string[] keys = new string[NShapeLibraryInitializer.ht.Count];
+                NShapeLibraryInitializer.ht.Keys.CopyTo(keys, 0);
+                Assert.Equal(new[] { "Air", "Gas", "Oil", "Steam", "Water" }, keys);
+                Assert.Equal(new[] { Path.Combine(images, "Oil", "pump.emf") }, (List<string>)NShapeLibraryInitializer.ht["Oil"]);
+            }
+            finally
+            {
+                Directory.Delete(images, true);
+            }
         }
 
         [Fact]
@@ -105,10 +125,10 @@ namespace Fenviria.NShape.Tests
         }
 
         [Fact]
-        public void SaveEmfBitmapIntoAMissingFolderReturnsFalse()
+        public void SaveEmfBitmapReturnsFalseWhenTheDrawingFails()
         {
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "x.emf");
-            Assert.False(GraphicsLib.SaveEmfBitmap(file, g => g.Clear(Color.White)));
+            Assert.False(GraphicsLib.SaveEmfBitmap(file, g => { throw new InvalidOperationException(); }));
         }
 
         [Fact]

@@ -47,11 +47,18 @@ namespace Fenviria.NShape.MetaShapes
             //Create a temporary image and get a reference to a 'Graphics' object.
             Bitmap tmpbmp = new Bitmap(10, 10, PixelFormat.Format32bppArgb);
             Graphics tmpg = Graphics.FromImage(tmpbmp);
-            SaveEmf(strFileName, tmpg, DrawGraph);
-            // Must follow the inner call because that call took the HDC and left it open.
-            tmpg.ReleaseHdc();
-            tmpg.Dispose();
-            tmpbmp.Dispose();
+            try
+            {
+                SaveEmf(strFileName, tmpg, DrawGraph);
+            }
+            finally
+            {
+                // Must follow the inner call because that call took the HDC and left it open,
+                // also when the drawing or the metafile throws.
+                tmpg.ReleaseHdc();
+                tmpg.Dispose();
+                tmpbmp.Dispose();
+            }
             return true;
         }
 
@@ -65,17 +72,15 @@ namespace Fenviria.NShape.MetaShapes
                 strEnt = Path.GetExtension(strFileName).ToLower();
                 if (strEnt != ".emf")
                     strFileName = Path.ChangeExtension(strFileName, ".emf");
-                // The metafile is built in memory against the HDC and written to disk only by the
-                // explicit Save below.
-                using (Metafile metafile = new Metafile(g.GetHdc(), EmfType.EmfPlusDual))
+                // The metafile records straight into the file, as in SaveEmf; GDI+ has no EMF
+                // encoder, so Image.Save would write PNG data under the .emf name.
+                using (Metafile metafile = new Metafile(strFileName, g.GetHdc(), EmfType.EmfPlusDual))
                 {    //Draw to the metafile
                     using (Graphics gExt = Graphics.FromImage(metafile))
                     {
                         DrawGraph(gExt);
                         gExt.Save();
                     }
-                    // Saving happens inside the using block, while the metafile is still alive.
-                    metafile.Save(strFileName, ImageFormat.Emf);
                 }
                 return true;
             }
@@ -140,7 +145,8 @@ namespace Fenviria.NShape.MetaShapes
                         break;
                     default:
                         strFileName = Path.ChangeExtension(strFileName, ".emf");
-                        metafile.Save(strFileName, ImageFormat.Emf);
+                        // GDI+ has no EMF encoder, so the metafile is drawn into a recorded one.
+                        SaveEmf(strFileName, delegate (Graphics g) { g.DrawImage(metafile, 0, 0); });
                         break;
                 }
                 return true;

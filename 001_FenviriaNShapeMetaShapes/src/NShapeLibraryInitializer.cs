@@ -11,6 +11,7 @@ using Fenviria.NShape.Advanced;
 using System.CodeDom;
 using System.CodeDom.Compiler;
 using System.Collections;
+using System.Collections.Specialized;
 using System.Resources;
 using Microsoft.CSharp;
 
@@ -35,7 +36,7 @@ namespace Fenviria.NShape.MetaShapes
 		/// Maps a folder key (the namespace name for top-level files, otherwise the subfolder name)
 		/// to its List&lt;string&gt; of image paths; filled by GetEmfFileList.
 		/// </summary>
-		public static Hashtable ht = new Hashtable();//目录下的文件列表
+		public static OrderedDictionary ht = new OrderedDictionary();//目录下的文件列表
 		public class DirComparer : IComparer
 		{
 			public int Compare(object x, object y)
@@ -109,7 +110,7 @@ namespace Fenviria.NShape.MetaShapes
 					foreach (string file in sFileList)
 					{
 						string emfName = Path.GetFileNameWithoutExtension(file);
-						string emfNameAndExt = Path.GetFileName(file);
+						string emfNameAndExt = Path.GetFileName(Path.GetDirectoryName(file)) + "." + Path.GetFileName(file);
 						// Control points come from a sidecar file named after the full image path
 						// plus ".xml", e.g. "pump.emf.xml".
 						CorExt = file + ".xml";
@@ -250,6 +251,7 @@ namespace Fenviria.NShape.MetaShapes
 					if (File.Exists(resfile))
 						File.Delete(resfile);
 
+					List<Image> images = new List<Image>();
 					// CreateNew needs the delete above; it would throw if the file still existed.
 					using (FileStream myfileout = new FileStream(resfile, FileMode.CreateNew))
 					{
@@ -260,15 +262,20 @@ namespace Fenviria.NShape.MetaShapes
 								if (File.Exists(file))
 								{
 									Image img = Image.FromFile(file);
-									string fileIDName = Path.GetFileName(file);
-									// Resources are keyed by bare file name, so same-named files
-									// in different folders collide; AddResource throws on the
-									// duplicate and the whole build returns false.
+									images.Add(img);
+									// Resources are keyed by folder and file name, e.g.
+									// "Water.pump.emf", so same-named files in different folders
+									// stay apart.
+									string fileIDName = Path.GetFileName(Path.GetDirectoryName(file)) + "." + Path.GetFileName(file);
 									writer.AddResource(fileIDName, img);
 								}
 							}
 						}
 					}
+					// The writer serialises the images when it is disposed, so they are released
+					// only after it.
+					foreach (Image img in images)
+						img.Dispose();
 
 					if (code.Supports(GeneratorSupport.Resources)==false)
 					{
@@ -279,7 +286,7 @@ namespace Fenviria.NShape.MetaShapes
 					{
 						if (File.Exists(file))
 						{
-							cp.EmbeddedResources.Add(file);
+							cp.EmbeddedResources.Add(file + "," + Path.GetFileName(Path.GetDirectoryName(file)) + "." + Path.GetFileName(file));
 						}
 					}
 					string sCode = MetaResourceDll.Replace(".dll", ".cs");
@@ -351,7 +358,8 @@ namespace Fenviria.NShape.MetaShapes
 				// Create another graphics object based on the metafile 
 				g2 = Graphics.FromImage(mf);
 				// Render the image
-				g2.DrawImage(Image.FromFile(imageFileName), 0, 0);
+				using (Image image = Image.FromFile(imageFileName))
+					g2.DrawImage(image, 0, 0);
 			}
 			catch (Exception e)
 			{

@@ -98,6 +98,7 @@ namespace Fenviria.NShape.GeneralShapes
                     Brush b = Fenviria.NShape.Advanced.ToolCache.GetTransformedBrush(FillStyle, boundingRectangleUnrotated, Center, Angle);
                     graphics.FillPath(b, g);
                 }
+                g.Dispose();
 
                 if (lineStyle != null)
                 {
