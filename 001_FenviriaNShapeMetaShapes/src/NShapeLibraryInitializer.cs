@@ -110,7 +110,7 @@ namespace Fenviria.NShape.MetaShapes
 					foreach (string file in sFileList)
 					{
 						string emfName = Path.GetFileNameWithoutExtension(file);
-						string emfNameAndExt = Path.GetFileName(Path.GetDirectoryName(file)) + "." + Path.GetFileName(file);
+						string emfNameAndExt = GetResourceName(file);
 						// Control points come from a sidecar file named after the full image path
 						// plus ".xml", e.g. "pump.emf.xml".
 						CorExt = file + ".xml";
@@ -198,6 +198,15 @@ namespace Fenviria.NShape.MetaShapes
 			}
 
 		/// <summary>
+		/// The name an image is packed and loaded under: its folder and file name, e.g.
+		/// "Water.pump.emf", so same-named files in different folders stay apart.
+		/// </summary>
+		private static string GetResourceName(string file)
+		{
+			return Path.GetFileName(Path.GetDirectoryName(file)) + "." + Path.GetFileName(file);
+		}
+
+		/// <summary>
 		/// All formats picked up from the folder; WMF and EMF files are used as they are.
 		/// </summary>
 		private static bool isValidFileType(string file)
@@ -263,10 +272,7 @@ namespace Fenviria.NShape.MetaShapes
 								{
 									Image img = Image.FromFile(file);
 									images.Add(img);
-									// Resources are keyed by folder and file name, e.g.
-									// "Water.pump.emf", so same-named files in different folders
-									// stay apart.
-									string fileIDName = Path.GetFileName(Path.GetDirectoryName(file)) + "." + Path.GetFileName(file);
+									string fileIDName = GetResourceName(file);
 									writer.AddResource(fileIDName, img);
 								}
 							}
@@ -286,7 +292,7 @@ namespace Fenviria.NShape.MetaShapes
 					{
 						if (File.Exists(file))
 						{
-							cp.EmbeddedResources.Add(file + "," + Path.GetFileName(Path.GetDirectoryName(file)) + "." + Path.GetFileName(file));
+							cp.EmbeddedResources.Add(file + "," + GetResourceName(file));
 						}
 					}
 					string sCode = MetaResourceDll.Replace(".dll", ".cs");
