@@ -84,7 +84,7 @@ namespace Fenviria.NShape.MetaShapes
                 }
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -103,7 +103,7 @@ namespace Fenviria.NShape.MetaShapes
                 tmpbmp.Dispose();
                 return bResult;
             }
-            catch(Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -151,7 +151,7 @@ namespace Fenviria.NShape.MetaShapes
                 }
                 return true;
             }
-            catch (Exception exp)
+            catch (Exception)
             {
                 // Any save failure, including an unwritable path, yields false.
                 return false;

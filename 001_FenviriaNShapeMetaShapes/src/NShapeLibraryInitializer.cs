@@ -49,13 +49,9 @@ namespace Fenviria.NShape.MetaShapes
 		
 		public static void Initialize(IRegistrar registrar)
 		{
-			string EMFFileName;//EMF图片的完全路径
-
-
 			if (registrar == null)
 				throw new ArgumentNullException("Fenviria.NShape.MetaShapes Initialize Error");
 			//将目录路径设置为此代码工程目录之下的"KscadImages"目录中
-			EmfDirPath = String.Empty;
 			// The image folder is a sibling "KscadImages" directory one level above this
 			// assembly's directory.
 			EmfDirPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "..\\KscadImages");
@@ -66,8 +62,6 @@ namespace Fenviria.NShape.MetaShapes
 				return;
 
 			//生成目录下的图片解析代码
-			MetaResourceDll = String.Empty;
-
 			MetaResourceDll = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "MetaResource.dll");
 			// An existing MetaResource.dll is deleted and rebuilt on every call; if the delete
 			// fails, because the file is locked, the exception is swallowed and the old DLL is
@@ -104,9 +98,7 @@ namespace Fenviria.NShape.MetaShapes
 				{
 					HashTableDirName = list.Key.ToString();
 					sFileList = list.Value as List<string>;
-					// The version is passed as the literal 5, matching preferredRepositoryVersion;
-					// keep the two in step.
-					registrar.RegisterLibrary(KR.Get(HashTableDirName),5);//创建目录下的库 preferredRepositoryVersion
+					registrar.RegisterLibrary(KR.Get(HashTableDirName), preferredRepositoryVersion);//创建目录下的库
 					foreach (string file in sFileList)
 					{
 						string emfName = Path.GetFileNameWithoutExtension(file);
@@ -163,12 +155,11 @@ namespace Fenviria.NShape.MetaShapes
 															NewShapeDel, VarImageBasedShape.GetPropertyDefinitions));
 							}
 						}
-						catch (ArgumentException e)
+						catch (ArgumentException)
 						{ //处理注册名称启数字开头非字母数字
 							// ShapeType rejects some names (for example, those starting with a
 							// digit); such images are skipped silently and the others still
 							// register.
-							string ss = e.Message;
 						}
 					}
 				}
@@ -295,10 +286,8 @@ namespace Fenviria.NShape.MetaShapes
 							cp.EmbeddedResources.Add(file + "," + GetResourceName(file));
 						}
 					}
-					string sCode = MetaResourceDll.Replace(".dll", ".cs");
-					// Replaces the path assigned above; the source is a fixed stub with an empty
-					// Main.
-					sCode = "using System; namespace MetaResource { class Hello { static void Main() {} } }";
+					// The source is a fixed stub with an empty Main.
+					string sCode = "using System; namespace MetaResource { class Hello { static void Main() {} } }";
 					cp.OutputAssembly = MetaResourceDll;
                     cp.GenerateExecutable = true;
 
@@ -315,17 +304,13 @@ namespace Fenviria.NShape.MetaShapes
                     // "/target:winexe" in CompilerOptions.
                     cp.GenerateExecutable = false;
                     cp.TreatWarningsAsErrors = false;
-                    CompilerResults cr2 = code.CompileAssemblyFromSource(cp, sCode);//将sCode代码编译成MetaResourceDll程序集
-                    // Compile errors are read but not acted on; true is still returned.
-                    if (cr2.Errors.Count > 0)
-                    {
-                        string Error = cr2.Errors[0].ErrorText;
-                   }
+                    code.CompileAssemblyFromSource(cp, sCode);//将sCode代码编译成MetaResourceDll程序集
+                    // Compile errors are not acted on; true is still returned.
 
 					return true;
 				}
 			}
-			catch (Exception e)
+			catch (Exception)
 			{ //解释器无具体反馈，不做处理
 				return false;
 			}
@@ -367,9 +352,8 @@ namespace Fenviria.NShape.MetaShapes
 				using (Image image = Image.FromFile(imageFileName))
 					g2.DrawImage(image, 0, 0);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				string ss = e.Message;
 				return false;
 			}
 			finally
@@ -446,8 +430,7 @@ namespace Fenviria.NShape.MetaShapes
 			List<string> eachDirFileList2;
 
 			ArrayList SortDir = new ArrayList(dirInfo0.GetDirectories());
-			int nCount=SortDir.Count;
-			if (nCount > 0)
+			if (SortDir.Count > 0)
 			{
 				// Subfolders are ordered by ordinal-culture string comparison of their names so
 				// that libraries are created in a stable order.
@@ -456,9 +439,7 @@ namespace Fenviria.NShape.MetaShapes
 				{
 					eachDirFileList2 = new List<string>();
 					DirectoryInfo di = SortDir[i] as DirectoryInfo; // 下一级目录
-					
-					// Unused; lists the top folder again on every iteration.
-					FileInfo[] fileInfos2 = dirInfo0.GetFiles();
+
 					foreach (FileInfo fileinfo in di.GetFiles())
 					{//当前目录下的文件
 						if (isValidFileType(fileinfo.FullName))
