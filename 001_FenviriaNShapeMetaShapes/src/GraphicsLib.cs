@@ -15,11 +15,11 @@ namespace Fenviria.NShape.MetaShapes
        //This method saves the drawing as a file.            
         public static bool SaveEmf(string strFileName,Graphics g, delegate_DrawGraph DrawGraph)
         {
-            string strEnt;
+            string strExt;
             // Any extension other than ".emf" (compared case-insensitively) is replaced, so
             // "a.png" is written as "a.emf".
-            strEnt = Path.GetExtension(strFileName).ToLower();
-            if (strEnt != ".emf")
+            strExt = Path.GetExtension(strFileName).ToLower();
+            if (strExt != ".emf")
                 strFileName = Path.ChangeExtension(strFileName, ".emf");
             // This overload never releases the HDC taken from g; the caller must call ReleaseHdc
             // on g afterwards, as the two-argument overload does.
@@ -68,9 +68,9 @@ namespace Fenviria.NShape.MetaShapes
             // Unlike SaveEmf, any failure is swallowed and reported as false.
             try
             {
-                string strEnt;
-                strEnt = Path.GetExtension(strFileName).ToLower();
-                if (strEnt != ".emf")
+                string strExt;
+                strExt = Path.GetExtension(strFileName).ToLower();
+                if (strExt != ".emf")
                     strFileName = Path.ChangeExtension(strFileName, ".emf");
                 // The metafile records straight into the file, as in SaveEmf; GDI+ has no EMF
                 // encoder, so Image.Save would write PNG data under the .emf name.

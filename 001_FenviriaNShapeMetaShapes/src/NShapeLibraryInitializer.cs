@@ -88,25 +88,25 @@ namespace Fenviria.NShape.MetaShapes
 				MetaResourceDllAssembly = System.Reflection.Assembly.LoadFile(MetaResourceDll);
 
 			//注册
-			string HashTableDirName;//文件夹的出处
+			string dirName;//文件夹的出处
 
 			List<string> sFileList;
-			string CorExt;
+			string controlPointFile;
 			//eMF图片注册Library
 			foreach (DictionaryEntry list in ht)
 			{
 				{
-					HashTableDirName = list.Key.ToString();
+					dirName = list.Key.ToString();
 					sFileList = list.Value as List<string>;
-					registrar.RegisterLibrary(KR.Get(HashTableDirName), preferredRepositoryVersion);//创建目录下的库
+					registrar.RegisterLibrary(KR.Get(dirName), preferredRepositoryVersion);//创建目录下的库
 					foreach (string file in sFileList)
 					{
 						string emfName = Path.GetFileNameWithoutExtension(file);
 						string emfNameAndExt = GetResourceName(file);
 						// Control points come from a sidecar file named after the full image path
 						// plus ".xml", e.g. "pump.emf.xml".
-						CorExt = file + ".xml";
-						List<VarControlPoint> controlPointList = GetControlPointList(CorExt);
+						controlPointFile = file + ".xml";
+						List<VarControlPoint> controlPointList = GetControlPointList(controlPointFile);
 						try
 						{
 							if (controlPointList == null || controlPointList.Count == 0)
@@ -124,7 +124,7 @@ namespace Fenviria.NShape.MetaShapes
 										return (si);
 									};
 
-									registrar.RegisterShapeType(new ShapeType(KR.Get(emfName), KR.Get(HashTableDirName),(ResourceString)(KR.Get(HashTableDirName)),
+									registrar.RegisterShapeType(new ShapeType(KR.Get(emfName), KR.Get(dirName),(ResourceString)(KR.Get(dirName)),
 																NewShapeDel, MetaImageNoCaptionShape.GetPropertyDefinitions));
 								}
 								else
@@ -137,7 +137,7 @@ namespace Fenviria.NShape.MetaShapes
 										return (si);
 									};
 
-									registrar.RegisterShapeType(new ShapeType(KR.Get(emfName), KR.Get(HashTableDirName),(ResourceString)(KR.Get(HashTableDirName)),
+									registrar.RegisterShapeType(new ShapeType(KR.Get(emfName), KR.Get(dirName),(ResourceString)(KR.Get(dirName)),
 																NewShapeDel, MetaImageBasedShape.GetPropertyDefinitions));
 								}
 							}
@@ -151,7 +151,7 @@ namespace Fenviria.NShape.MetaShapes
 									return (si);
 								};
 
-								registrar.RegisterShapeType(new ShapeType(KR.Get(emfName), KR.Get(HashTableDirName), (ResourceString)(KR.Get(HashTableDirName)),
+								registrar.RegisterShapeType(new ShapeType(KR.Get(emfName), KR.Get(dirName), (ResourceString)(KR.Get(dirName)),
 															NewShapeDel, VarImageBasedShape.GetPropertyDefinitions));
 							}
 						}
@@ -383,10 +383,10 @@ namespace Fenviria.NShape.MetaShapes
 			{
 				return false;
 			}
-			DirectoryInfo dirInfo0 = new DirectoryInfo(EmfDirPath);
+			DirectoryInfo dirInfo = new DirectoryInfo(EmfDirPath);
 			List<string> eachDirFileList = new List<string>();
 
-			FileInfo[] fileInfos = dirInfo0.GetFiles();
+			FileInfo[] fileInfos = dirInfo.GetFiles();
 			foreach (FileInfo fileinfo in fileInfos)
 			{//当前目录下的文件
 				if (isValidFileType(fileinfo.FullName))
@@ -427,18 +427,18 @@ namespace Fenviria.NShape.MetaShapes
 				// ht.Add throw.
 				ht.Add(namespaceName, eachDirFileList);
 			}
-			List<string> eachDirFileList2;
+			List<string> subDirFileList;
 
-			ArrayList SortDir = new ArrayList(dirInfo0.GetDirectories());
-			if (SortDir.Count > 0)
+			ArrayList sortedDirs = new ArrayList(dirInfo.GetDirectories());
+			if (sortedDirs.Count > 0)
 			{
 				// Subfolders are ordered by ordinal-culture string comparison of their names so
 				// that libraries are created in a stable order.
-				SortDir.Sort(new DirComparer());
-				for (int i = 0; i < SortDir.Count; i++)
+				sortedDirs.Sort(new DirComparer());
+				for (int i = 0; i < sortedDirs.Count; i++)
 				{
-					eachDirFileList2 = new List<string>();
-					DirectoryInfo di = SortDir[i] as DirectoryInfo; // 下一级目录
+					subDirFileList = new List<string>();
+					DirectoryInfo di = sortedDirs[i] as DirectoryInfo; // 下一级目录
 
 					foreach (FileInfo fileinfo in di.GetFiles())
 					{//当前目录下的文件
@@ -453,9 +453,9 @@ namespace Fenviria.NShape.MetaShapes
 									{
 										EmfFileList.Add(sEmfFile);
 									}
-									if (!eachDirFileList2.Contains(sEmfFile))
+									if (!subDirFileList.Contains(sEmfFile))
 									{ //添加当前目录的文件
-										eachDirFileList2.Add(sEmfFile);
+										subDirFileList.Add(sEmfFile);
 									}
 									bResult = true;
 								}
@@ -466,17 +466,17 @@ namespace Fenviria.NShape.MetaShapes
 								{
 									EmfFileList.Add(fileinfo.FullName);
 								}
-								if (!eachDirFileList2.Contains(fileinfo.FullName))
+								if (!subDirFileList.Contains(fileinfo.FullName))
 								{ //添加当前目录的文件
-									eachDirFileList2.Add(fileinfo.FullName);
+									subDirFileList.Add(fileinfo.FullName);
 								}
 								bResult = true;
 							}
 						}
 					}
-					if (eachDirFileList2.Count > 0)
+					if (subDirFileList.Count > 0)
 					{ //添加文件文件名及列表
-						ht.Add(di.Name, eachDirFileList2);
+						ht.Add(di.Name, subDirFileList);
 					}
 				}
 			}
@@ -505,13 +505,13 @@ namespace Fenviria.NShape.MetaShapes
 				doc.Load(xmlfilename); //xml文件格式使用UTF-8
 				int Width = 0;//逻辑显示坐标的宽度
 				int Height = 0;//逻辑显示坐标的高度
-				XmlNodeList nodeList0 = doc.GetElementsByTagName("Diagram");
-				for (int i4 = 0; i4 < nodeList0.Count; i4++)
+				XmlNodeList diagramNodeList = doc.GetElementsByTagName("Diagram");
+				for (int i = 0; i < diagramNodeList.Count; i++)
 				{
 					 // Expects the first two children of <Diagram> to hold width and height; with
 					 // several Diagram elements, the last one wins.
-					 Width = Convert.ToInt16(nodeList0[i4].ChildNodes[0].InnerText);
-					 Height = Convert.ToInt16(nodeList0[i4].ChildNodes[1].InnerText);
+					 Width = Convert.ToInt16(diagramNodeList[i].ChildNodes[0].InnerText);
+					 Height = Convert.ToInt16(diagramNodeList[i].ChildNodes[1].InnerText);
 				}
 				List<VarControlPoint> varCPList = new List<VarControlPoint>();
 				XmlNodeList nodeList = doc.GetElementsByTagName("Shapes");
@@ -590,11 +590,11 @@ namespace Fenviria.NShape.MetaShapes
 		/// <returns></returns>
 		public static String Get(String s)
 		{
-			foreach (XPair resPair in xlist)
+			foreach (XPair xPair in xlist)
 			{
-				if (String.Compare(resPair.English, s,true) == 0)
+				if (String.Compare(xPair.English, s,true) == 0)
 				{
-					return (IsChinese ? resPair.Chinese : resPair.English);
+					return (IsChinese ? xPair.Chinese : xPair.English);
 				}
 			}
 			foreach (ResPair resPair in reslist)
