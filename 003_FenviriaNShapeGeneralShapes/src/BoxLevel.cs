@@ -50,9 +50,9 @@ namespace Fenviria.NShape.GeneralShapes
                 System.Drawing.Rectangle corners = System.Drawing.Rectangle.Empty;
                 // Centers the rectangle on the shape origin; for example, Width 100 gives a left
                 // edge at -50.
-                corners.Offset((int)Math.Round((double)(-Width / 2.0f)), (int)Math.Round((double)(-Height / 2.0f)));
-                corners.Width = (Int32)Width;
-                corners.Height = (Int32)Height;
+                corners.Offset((int)Math.Round(-Width / 2.0f), (int)Math.Round(-Height / 2.0f));
+                corners.Width = Width;
+                corners.Height = Height;
 
                 Path.StartFigure();
                 Path.AddRectangle(corners);
@@ -77,8 +77,8 @@ namespace Fenviria.NShape.GeneralShapes
             {
                 // Refreshes Path before its PathPoints are read below.
                 UpdateDrawCache();
-                GraphicsPath g = new GraphicsPath();
-                g.Reset();
+                GraphicsPath fillPath = new GraphicsPath();
+                fillPath.Reset();
                 if(fillStyle != null)
                 {
                     // Corners are taken from Path in reverse order, each moved down by Height;
@@ -94,11 +94,11 @@ namespace Fenviria.NShape.GeneralShapes
                     if (y <= (int)Path.PathPoints[2].Y - Height) points[0].Y = (int)Path.PathPoints[2].Y - Height; else points[0].Y = y;
                     // Both upper corners share one Y so the fill's top edge stays horizontal.
                     points[1].Y = points[0].Y;
-                    g.AddLines(points);
+                    fillPath.AddLines(points);
                     Brush b = Fenviria.NShape.Advanced.ToolCache.GetTransformedBrush(FillStyle, boundingRectangleUnrotated, Center, Angle);
-                    graphics.FillPath(b, g);
+                    graphics.FillPath(b, fillPath);
                 }
-                g.Dispose();
+                fillPath.Dispose();
 
                 if (lineStyle != null)
                 {
